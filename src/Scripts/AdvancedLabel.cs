@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public static class AdvancedLabel {
-  public static void Draw( Rect r, string txt, ILabelParameter[] parameters ) {
+  public static void Draw( Rect r, string txt, params ILabelParameter[] parameters ) {
     Draw( r, new GUIContent(txt), GUI.skin.label, parameters );
   }
   public static void Draw( Rect r, Texture2D tex, ILabelParameter[] parameters ) {

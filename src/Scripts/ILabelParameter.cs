@@ -3,6 +3,12 @@ using UnityEngine;
 //## Les classes de ce fichier sont appelées dans le fichier "AdvancedLabel.cs".
 //## Elles servent pour créer des parametres que l'on peut ensuite insérer pour modifier le text (taille, style, couleur, etc...) ##
 
+//## Un parametre applique sa valeur au style avant l'ecriture du texte (Update), puis remet l'ancienne (Backup)
+public interface ILabelParameter {
+  void Update( GUIStyle style );
+  void Backup( GUIStyle style );
+}
+
 [System.Serializable]
 public class NewFont: ILabelParameter {
   public Font font;
