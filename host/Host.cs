@@ -44,6 +44,7 @@ public class Host : IDisposable
 		}
 		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidOperationException)
 		{
+			output.WriteLine(e);
 			output.WriteLine("? " + line + " (see README.md for the commands)");
 		}
 	}
@@ -72,7 +73,7 @@ public class Host : IDisposable
 			case "press": i.down.Add(w[2]); break;
 			case "hold": i.held.Add(w[2]); break;
 			case "release": i.held.Remove(w[2]); break;
-			case "axis": i.axes[w[2]] = float.Parse(w[3], CultureInfo.InvariantCulture); break;
+			case "axis": i.axes[string.Join(" ", w.Skip(2).SkipLast(1))] = float.Parse(w[w.Length - 1], CultureInfo.InvariantCulture); break;
 			default: throw new FormatException();
 		}
 	}

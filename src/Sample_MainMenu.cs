@@ -330,6 +330,7 @@ public class Sample_MainMenu : MonoBehaviour
 	{
 		connectionError = ((NetworkConnectionError)(error));
 		showMenu = 4;
+		((Behaviour)(this)).enabled = true;
 	}
 	public virtual void OnFailedToConnectToMasterServer ()
 	{

@@ -206,12 +206,7 @@ namespace UnityEngine
 					continue;
 				}
 				NetworkView view = i.Active().Select(g => g.networkView).FirstOrDefault(v => v && v.viewID == m.view);
-				if (!view)
-				{
-					Debug.Log("View ID " + m.view.id + " not found for RPC " + m.method);
-					continue;
-				}
-				foreach (MonoBehaviour b in view.gameObject.components.OfType<MonoBehaviour>().ToList())
+				if (view) foreach (MonoBehaviour b in view.gameObject.components.OfType<MonoBehaviour>().ToList())
 				{
 					MethodInfo method = b.GetType().GetMethod(m.method);
 					if (method == null || method.GetCustomAttribute<RPC>() == null) continue;
