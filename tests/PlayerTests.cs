@@ -50,7 +50,7 @@ public class PlayerTests
 		play.Run("A press KeypadMinus\nwait 0.02");
 		Vector3 start = alice.position;
 		play.Run("A axis Vertical 1\nwait 1\nA axis Vertical 0");
-		Assert.InRange(Vector3.Distance(start, alice.position), 4.5f, 5);
+		Assert.InRange((alice.position - start).magnitude, 4.5f, 5);
 		Assert.InRange(Vector3.Angle(alice.position - start, alice.forward), 0, 0.1f);
 	}
 
@@ -62,8 +62,8 @@ public class PlayerTests
 		Transform alice = play.Find("A", "Alice").transform, copy = play.Find("B", "Alice").transform;
 		Assert.InRange(copy.position.z, -49.9f, alice.position.z - 0.1f);
 		play.Run("A axis Vertical 0\nwait 1");
-		Assert.InRange(Vector3.Distance(alice.position, copy.position), 0, 0.01f);
-		Assert.InRange(Vector3.Distance(alice.FindChild("Main Camera/Rifle").position, copy.FindChild("Rifle").position), 0, 0.01f);
+		Assert.InRange((alice.position - copy.position).magnitude, 0, 0.01f);
+		Assert.InRange((alice.FindChild("Main Camera/Rifle").position - copy.FindChild("Rifle").position).magnitude, 0, 0.01f);
 		PlayerNet net = (PlayerNet)copy.GetComponent(typeof(PlayerNet));
 		Assert.True(net.calcPing > 0 && net.rpcPing > 0);
 	}

@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public bool useGravity = true, freezeRotation;
 		public RigidbodyConstraints constraints;
 		Vector3 velocityChange, spinChange;
 
@@ -35,7 +35,6 @@ namespace UnityEngine
 		internal void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			if (isKinematic) return;
 			velocity += velocityChange;
 			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= Mathf.Clamp01(1 - drag * dt);
