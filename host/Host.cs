@@ -44,7 +44,6 @@ public class Host : IDisposable
 		}
 		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidOperationException)
 		{
-			output.WriteLine(e);
 			output.WriteLine("? " + line + " (see README.md for the commands)");
 		}
 	}
