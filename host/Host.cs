@@ -101,6 +101,7 @@ public class Host : IDisposable
 				Behaviour b when !b.enabled => " (disabled)",
 				Renderer r => " material " + r.material?.name + (r.enabled ? "" : " (hidden)"),
 				Rigidbody r => " velocity " + r.velocity,
+				MeshFilter f => " heights " + f.mesh.bounds.min.y.ToString("F2") + " to " + f.mesh.bounds.max.y.ToString("F2"),
 				_ => "",
 			});
 		foreach (Transform child in g.transform) Describe(child.gameObject, indent + "  ");
