@@ -5,9 +5,9 @@ using System;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, F4, M, K, L, KeypadPlus, KeypadMinus }
-	public enum FontStyle { Normal, Bold, Italic }
-	public enum TextAnchor { UpperLeft, MiddleCenter }
+	public enum KeyCode { F4, M, K, L, KeypadPlus, KeypadMinus }
+	public enum FontStyle { Normal }
+	public enum TextAnchor { UpperLeft }
 
 	public class Texture : Object { }
 	public class Texture2D : Texture { }

@@ -165,7 +165,7 @@ namespace UnityEngine
 
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
+		readonly Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		// Straight lines between the keys, flat beyond them.

@@ -10,13 +10,11 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public float mass = 1, drag, angularDrag = 0.05f;
 		public bool useGravity = true, freezeRotation;
 		public RigidbodyConstraints constraints;
-		Vector3 velocityChange, spinChange;
-
-		public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+		Vector3 angularVelocity, velocityChange, spinChange;
 
 		// Applied at the next physics step, as in Unity.
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -28,7 +26,7 @@ namespace UnityEngine
 		// The inertia is taken as the mass on a one-metre arm.
 		public void AddForceAtPosition(Vector3 force, Vector3 position)
 		{
-			AddForce(force);
+			AddForce(force, ForceMode.Force);
 			spinChange += Vector3.Cross(position - transform.position, force) * (Time.fixedDeltaTime / mass);
 		}
 
