@@ -58,14 +58,17 @@ public class GameTests
 	}
 
 	[Fact]
-	public void TheServerCleansUpAfterALeavingPlayerAndItsOwnLeavingEndsTheGame()
+	public void EveryoneCleansUpAfterALeavingPlayerAndTheServersLeavingEndsTheGame()
 	{
 		using Play play = new Play();
-		play.Run(Play.Spawned + "\nclose B\nwait 0.1");
-		Assert.Null(play.Find("A", "Bob"));
-		Assert.Null(play.Find("A", "Bob_text"));
-		Assert.Equal(new[] { "Alice" }, play.Get<Game>("A", "Game").players.ConvertAll(p => p.pName));
-		string lobby = play.Run(Play.Carol + "\nclose A\nwait 0.1\nshow C");
+		play.Run(Play.Spawned + "\n" + Play.Carol + "\nclose B\nwait 0.1");
+		foreach (string instance in new[] { "A", "C" })
+		{
+			Assert.Null(play.Find(instance, "Bob"));
+			Assert.Null(play.Find(instance, "Bob_text"));
+			Assert.Equal(new[] { "Alice", "Carol" }, play.Get<Game>(instance, "Game").players.ConvertAll(p => p.pName));
+		}
+		string lobby = play.Run("close A\nwait 0.1\nshow C");
 		Assert.Contains("== C (Menu_Co)", lobby);
 		Assert.Contains("window: Join a Game", lobby);
 	}

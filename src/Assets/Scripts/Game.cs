@@ -139,7 +139,7 @@ public class Game : MonoBehaviour {
 		Debug.Log("Clean up after player " + player);
 		Network.RemoveRPCs(player);
 		//delete their object!
-		DeletePlayer(player);
+		networkView.RPC("DeletePlayer", RPCMode.All, player);
 	}
 	
 	[RPC]
