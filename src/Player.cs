@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class Player : MonoBehaviour
@@ -32,59 +30,59 @@ public class Player : MonoBehaviour
 
 	public virtual void Start ()
 	{
-		((UnityEngine.Object)(this)).name = pName;
+		name = pName;
 		
-		if (((NetworkView)(((Component)(this)).networkView)).isMine)
+		if (networkView.isMine)
 		{
-			((Component)(this)).gameObject.AddComponent(typeof(PlayerLocal));
-			((Component)(UnityEngine.Camera.main)).transform.parent = ((UnityEngine.Component)(this)).transform;
-			((Component)(UnityEngine.Camera.main)).transform.rotation = ((UnityEngine.Component)(this)).transform.rotation;
-			game = ((Game)(GameObject.Find("Game").GetComponent(typeof(Game))));
-			game.NewPlayer(pName, team, UnityEngine.Network.player);
+			gameObject.AddComponent(typeof(PlayerLocal));
+			Camera.main.transform.parent = transform;
+			Camera.main.transform.rotation = transform.rotation;
+			game = (Game)GameObject.Find("Game").GetComponent(typeof(Game));
+			game.NewPlayer(pName, team, Network.player);
 			instance = false;
 		}
 
 		else
 		{
-			((Behaviour)(((RigidbodyControllerNet)(((Component)(this)).gameObject.GetComponent(typeof(RigidbodyControllerNet)))))).enabled = false;
-			playerNet = ((PlayerNet)(((Component)(this)).gameObject.AddComponent(typeof(PlayerNet))));
+			((RigidbodyControllerNet)gameObject.GetComponent(typeof(RigidbodyControllerNet))).enabled = false;
+			playerNet = (PlayerNet)gameObject.AddComponent(typeof(PlayerNet));
 			instance = true;
 		}
 	}
 
 	public virtual void FixedUpdate ()
 	{
-		if (((NetworkView)(((Component)(this)).networkView)).isMine && isShot)
+		if (networkView.isMine && isShot)
 		{
 			if (dTimer < deathTime)
 			{
-				dTimer = dTimer + (UnityEngine.Time.deltaTime * 1);
+				dTimer = dTimer + (Time.deltaTime * 1);
 			}
 
 			else
 			{
 				dTimer = 0;
-				((NetworkView)(((Component)(this)).networkView)).RPC("SetShot", RPCMode.AllBuffered, false);
-				((MenuGame)(((Component)(UnityEngine.Camera.main)).gameObject.GetComponent(typeof(MenuGame)))).showM = 2;
-				UnityEngine.Camera.main.cullingMask = ((int)(maskNothing));
-				((Behaviour)(((RigidbodyControllerNet)(((Component)(this)).GetComponent(typeof(RigidbodyControllerNet)))))).enabled = true;
+				networkView.RPC("SetShot", RPCMode.AllBuffered, false);
+				((MenuGame)Camera.main.gameObject.GetComponent(typeof(MenuGame))).showM = 2;
+				Camera.main.cullingMask = maskNothing;
+				((RigidbodyControllerNet)GetComponent(typeof(RigidbodyControllerNet))).enabled = true;
 			}
 		}
 	}
 
 	public virtual void Update ()
 	{
-		if (UnityEngine.Input.GetKeyDown(KeyCode.F4) && instance == false)
+		if (Input.GetKeyDown(KeyCode.F4) && instance == false)
 		{
-			((NetworkView)(((Component)(this)).networkView)).RPC("IsShot", RPCMode.All, new Vector3(0, 5, (-3)) * 2000, ((UnityEngine.Component)(this)).transform.position);
+			networkView.RPC("IsShot", RPCMode.All, new Vector3(0, 5, -3) * 2000, transform.position);
 		}
 
-		if (UnityEngine.Input.GetKeyDown(KeyCode.KeypadPlus) && instance == false)
+		if (Input.GetKeyDown(KeyCode.KeypadPlus) && instance == false)
 		{
 			Mouselook.sensitivity += 1;
 		}
 
-		if (UnityEngine.Input.GetKeyDown(KeyCode.KeypadMinus) && instance == false)
+		if (Input.GetKeyDown(KeyCode.KeypadMinus) && instance == false)
 		{
 			Mouselook.sensitivity -= 1;
 		}
@@ -92,7 +90,7 @@ public class Player : MonoBehaviour
 
 	public virtual void UpdateRiflePos (Transform r)
 	{
-		((NetworkView)(((Component)(this)).networkView)).RPC("UpdateRifle", RPCMode.All, r.position, r.rotation);
+		networkView.RPC("UpdateRifle", RPCMode.All, r.position, r.rotation);
 	}
 
 	[RPC]
@@ -106,81 +104,81 @@ public class Player : MonoBehaviour
 	{
 		isShot = true;
 		
-		if (((NetworkView)(((Component)(this)).networkView)).isMine)
+		if (networkView.isMine)
 		{
-			if (((bool)(((UnityEngine.Object)(rifle)))))
+			if (rifle)
 			{
-				if (((bool)(((UnityEngine.Object)(((Rifle)(rifle.GetComponent(typeof(Rifle)))).cross)))))
+				if (((Rifle)rifle.GetComponent(typeof(Rifle))).cross)
 				{
-					UnityEngine.Object.Destroy(((UnityEngine.Object)(((Rifle)(rifle.GetComponent(typeof(Rifle)))).cross)));
+					Destroy(((Rifle)rifle.GetComponent(typeof(Rifle))).cross);
 				}
 
-				((Rifle)(rifle.GetComponent(typeof(Rifle)))).scope.SendMessage("RemoveReticleCam");
+				((Rifle)rifle.GetComponent(typeof(Rifle))).scope.SendMessage("RemoveReticleCam");
 			}
 
 			Screen.showCursor = true;
-			((Behaviour)(((RigidbodyControllerNet)(((Component)(this)).GetComponent(typeof(RigidbodyControllerNet)))))).enabled = false;
-			((Behaviour)(((Mouselook)(((Component)(this)).GetComponent(typeof(Mouselook)))))).enabled = false;
-			((Behaviour)(((Mouselook)(((Component)(UnityEngine.Camera.main)).GetComponent(typeof(Mouselook)))))).enabled = false;
-			((UnityEngine.Component)(this)).rigidbody.freezeRotation = false;
-			((UnityEngine.Component)(this)).rigidbody.AddForceAtPosition(f, pos);
+			((RigidbodyControllerNet)GetComponent(typeof(RigidbodyControllerNet))).enabled = false;
+			((Mouselook)GetComponent(typeof(Mouselook))).enabled = false;
+			((Mouselook)Camera.main.GetComponent(typeof(Mouselook))).enabled = false;
+			rigidbody.freezeRotation = false;
+			rigidbody.AddForceAtPosition(f, pos);
 		}
 		
 		yield return new WaitForSeconds(0.1f);
-		UnityEngine.Object.Destroy(((UnityEngine.Object)(rifle)));
+		Destroy(rifle);
 	}
 
 	[RPC]
 	public virtual void UpdateRifle (Vector3 pos, Quaternion rot)
 	{
-		riflePos = ((Vector3)(pos));
-		rifleRot = ((Quaternion)(rot));
+		riflePos = pos;
+		rifleRot = rot;
 	}
 
 	[RPC]
 	public virtual void FireBullet (Vector3 pos, Quaternion rot, float iniV)
 	{
-		GameObject _b_ = ((GameObject)(UnityEngine.Object.Instantiate(bullet, pos, rot)));
-		((UnityEngine.Object)(_b_)).name = ((Bullet)(_b_.GetComponent(typeof(Bullet)))).bName;
-		((Bullet)(_b_.GetComponent(typeof(Bullet)))).player = ((GameObject)(((UnityEngine.Component)(this)).gameObject));
-		((Bullet)(_b_.GetComponent(typeof(Bullet)))).Fire(iniV);
+		GameObject b = (GameObject)Instantiate(bullet, pos, rot);
+		b.name = ((Bullet)b.GetComponent(typeof(Bullet))).bName;
+		((Bullet)b.GetComponent(typeof(Bullet))).player = gameObject;
+		((Bullet)b.GetComponent(typeof(Bullet))).Fire(iniV);
 	}
 
 	[RPC]
 	public virtual void sP (Vector3 pos, Quaternion rot, NetworkMessageInfo info)
 	{
-		if (!((bool)(((UnityEngine.Object)(playerNet)))))
+		if (!playerNet)
 		{
 			return;
 		}
 
-		if (((NetworkView)(((Component)(this)).networkView)).stateSynchronization != NetworkStateSynchronization.Off)
+		if (networkView.stateSynchronization != NetworkStateSynchronization.Off)
 		{
-			Debug.Log(RuntimeServices.op_Addition("sP NvN: ", ((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name));
+			Debug.Log("sP NvN: " + gameObject.name);
 		}
 
 		else
 		{
-			playerNet.rpcPing = ((float)(UnityEngine.Network.time - info.timestamp));
+			playerNet.rpcPing = (float)(Network.time - info.timestamp);
 
 			if (playerNet.states[0] != null && playerNet.states[0].t >= info.timestamp)
 			{
-				Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("sP OoO: ", ((object)(playerNet.states[0].t))), " * "), ((object)(Time.time))));
+				Debug.Log("sP OoO: " + playerNet.states[0].t + " * " + Time.time);
 			}
 
 			else
 			{
-				var _i_ = ((int)(Extensions.get_length(((System.Array)(playerNet.states))))) - 1;
+				int i = playerNet.states.Length - 1;
 
-				for (; _i_ > 0; _i_--)
+				for (; i > 0; i--)
 				{
-					playerNet.states[_i_] = ((State)(playerNet.states[_i_ - 1]));
+					playerNet.states[i] = playerNet.states[i - 1];
 				}
 
-				playerNet.states[0] = new State(pos, rot, ((float)(info.timestamp)), 0, 0);
-				float _timePing_ = ((float)(UnityEngine.Network.time - playerNet.states[0].t));
-				playerNet.jitter = ((float)(Mathf.Lerp(playerNet.jitter, Mathf.Abs(playerNet.ping - _timePing_), 1 / UnityEngine.Network.sendRate)));
-				playerNet.ping = ((float)(Mathf.Lerp(playerNet.ping, _timePing_, 1 / UnityEngine.Network.sendRate)));
+				playerNet.states[0] = new State(pos, rot, (float)info.timestamp, 0, 0);
+				float timePing = (float)(Network.time - playerNet.states[0].t);
+				playerNet.jitter = Mathf.Lerp(playerNet.jitter, Mathf.Abs(playerNet.ping - timePing), 1 / Network.sendRate);
+				playerNet.ping = Mathf.Lerp(playerNet.ping, timePing, 1 / Network.sendRate);
 			}
 		}
 	}
@@ -188,33 +186,29 @@ public class Player : MonoBehaviour
 	[RPC]
 	public virtual void sT (float time, NetworkMessageInfo info)
 	{
-		if (!((bool)(((UnityEngine.Object)(playerNet)))) && ((NetworkView)(((Component)(this)).networkView)).isMine == false)
+		if (!playerNet && networkView.isMine == false)
 		{
 			return;
 		}
 
 		if (time > 0)
 		{
-			playerNet.calcPing = ((float)(Mathf.Lerp(playerNet.calcPing, (Time.time - playerNet.lastPing) / (playerNet.wePinged ? 1 : 2), 0.5f)));
+			playerNet.calcPing = Mathf.Lerp(playerNet.calcPing, (Time.time - playerNet.lastPing) / (playerNet.wePinged ? 1 : 2), 0.5f);
 			playerNet.wePinged = false;
 		}
 
 		else
 		{
-			if (((NetworkView)(((Component)(this)).networkView)).isMine)
+			if (networkView.isMine)
 			{
-				((NetworkView)(((Component)(this)).networkView)).RPC("sT", RPCMode.Others, 1.0f);
+				networkView.RPC("sT", RPCMode.Others, 1.0f);
 			}
 
 			else
 			{
-				playerNet.lastPing = ((float)(Time.time));
-				playerNet.wePinged = info.sender == UnityEngine.Network.player;
+				playerNet.lastPing = Time.time;
+				playerNet.wePinged = info.sender == Network.player;
 			}
 		}
-	}
-	
-	public virtual void Main ()
-	{
 	}
 }
