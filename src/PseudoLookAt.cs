@@ -1,43 +1,34 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class PseudoLookAt : MonoBehaviour
 {
 	public Transform target;
 	public string team;
-	
-	public PseudoLookAt ()
-	{
-	}
 
 	public virtual void Start ()
 	{
-		((UnityEngine.Component)(this)).renderer.enabled = false;
+		renderer.enabled = false;
 	}
 
 	public virtual void Update ()
 	{
-		if (((Component)(((Component)(UnityEngine.Camera.main)).transform)).transform.parent == null)
+		if (Camera.main.transform.parent == null)
 		{
 			return;
 		}
 
-		if (team == ((Player)(((Component)(((Component)(((Component)(UnityEngine.Camera.main)).transform)).transform.parent)).GetComponent(typeof(Player)))).team)
+		if (team == ((Player)Camera.main.transform.parent.GetComponent(typeof(Player))).team)
 		{
-			((UnityEngine.Component)(this)).renderer.enabled = true;
-			((UnityEngine.Component)(this)).transform.position = target.position + new Vector3(0, 2, 0);
-			((UnityEngine.Component)(this)).transform.rotation = UnityEngine.Quaternion.LookRotation(((UnityEngine.Component)(this)).transform.position - ((Component)(((Component)(UnityEngine.Camera.main)).transform)).transform.position);
+			renderer.enabled = true;
+			transform.position = target.position + new Vector3(0, 2, 0);
+			transform.rotation = Quaternion.LookRotation(transform.position - Camera.main.transform.position);
 		}
 
 		else
 		{
-			((UnityEngine.Component)(this)).renderer.enabled = false;
+			renderer.enabled = false;
 		}
-	}
-	
-	public virtual void Main ()
-	{
 	}
 }

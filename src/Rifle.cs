@@ -226,7 +226,4 @@ public class Rifle : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main() { }
-
 }
