@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class Sample_MainMenu : MonoBehaviour
@@ -22,34 +20,34 @@ public class Sample_MainMenu : MonoBehaviour
 	
 	public virtual void Awake ()
 	{
-		var _menus_ = ((Sample_MainMenu[])(UnityEngine.Object.FindObjectsOfType(typeof(Sample_MainMenu))));
+		Sample_MainMenu[] menus = (Sample_MainMenu[])FindObjectsOfType(typeof(Sample_MainMenu));
 
-		if (((int)(Extensions.get_length(((System.Array)(_menus_))))) > 1)
+		if (menus.Length > 1)
 		{
-			foreach (Sample_MainMenu _m_ in _menus_)
+			foreach (Sample_MainMenu m in menus)
 			{
-				if (((UnityEngine.Object)(_m_)) != ((UnityEngine.Object)(gameObject)))
+				if (m != gameObject)
 				{
-					((Sample_MainMenu)(((Component)(_m_)).GetComponent(typeof(Sample_MainMenu)))).ResetMenu();
+					((Sample_MainMenu)m.GetComponent(typeof(Sample_MainMenu))).ResetMenu();
 				}
 			}
 
-			UnityEngine.Object.Destroy(((UnityEngine.Object)(gameObject)));
+			Destroy(gameObject);
 		}
 
 		else
 		{
-			UnityEngine.Object.DontDestroyOnLoad(((UnityEngine.Object)(this)));
+			DontDestroyOnLoad(this);
 		}
 	}
 	
 	public virtual void OnGUI ()
 	{
-		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3((Screen.width / 1024.0f), (Screen.height / 768.0f), 1));
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / 1024.0f, Screen.height / 768.0f, 1));
 
 		if (showMenu == 0)
 		{
-			if (UnityEngine.Network.peerType != NetworkPeerType.Disconnected)
+			if (Network.peerType != NetworkPeerType.Disconnected)
 			{
 				Network.Disconnect();
 			}
@@ -91,14 +89,14 @@ public class Sample_MainMenu : MonoBehaviour
 	public virtual void ResetMenu ()
 	{
 		showMenu = 1;
-		((Behaviour)(this)).enabled = true;
+		enabled = true;
 	}
 	
 	public virtual void DisableMenu ()
 	{
 		Debug.Log("Disabling menu");
 		showMenu = -1;
-		((Behaviour)(this)).enabled = false;
+		enabled = false;
 	}
 
 	public virtual void DisplayTopMenu ()
@@ -128,8 +126,8 @@ public class Sample_MainMenu : MonoBehaviour
 	public virtual void DisplayHostMenu ()
 	{
 		GUI.Label(new Rect(10, 300, 200, 25), "Game Name");
-		var _master_ = ((PHPMasterServerConnect)(((Component)(this)).GetComponent(typeof(PHPMasterServerConnect))));
-		_master_.gameName = GUI.TextField(new Rect(215, 300, 400, 25), _master_.gameName);
+		PHPMasterServerConnect master = (PHPMasterServerConnect)GetComponent(typeof(PHPMasterServerConnect));
+		master.gameName = GUI.TextField(new Rect(215, 300, 400, 25), master.gameName);
 
 		if (GUI.Button(new Rect(110, 330, 100, 40), "Cancel"))
 		{
@@ -138,23 +136,23 @@ public class Sample_MainMenu : MonoBehaviour
 
 		if (GUI.Button(new Rect(325, 330, 100, 40), "Accept"))
 		{
-			Network.InitializeServer(32, ((int)(UnityBuiltins.parseInt(portString))), !UnityEngine.Network.HavePublicAddress());
-			UnityEngine.MasterServer.RegisterHost(_master_.gameType, _master_.gameName, string.Empty);
-			((NetworkView)(((Component)(this)).networkView)).RPC("LoadLevel", RPCMode.AllBuffered, networkPlayerLevel, lastLevelPrefix + 1);
+			Network.InitializeServer(32, int.Parse(portString), !Network.HavePublicAddress());
+			MasterServer.RegisterHost(master.gameType, master.gameName, string.Empty);
+			networkView.RPC("LoadLevel", RPCMode.AllBuffered, networkPlayerLevel, lastLevelPrefix + 1);
 		}
 	}
 
 	public virtual void DisplayConnectionAttempt ()
 	{
-		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, ((GUIStyle)("Box")));
-		GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, "Box");
+		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		GUILayout.BeginVertical(new GUILayoutOption[]{});
+		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
-		GUILayout.Label("Attemping to connect...", new GUILayoutOption[]{});
+		GUILayout.Label("Attemping to connect...");
 		GUILayout.Space(10);
 
-		if (GUILayout.Button("Cancel", new GUILayoutOption[]{}))
+		if (GUILayout.Button("Cancel"))
 		{
 			Network.Disconnect();
 			showMenu = 0;
@@ -169,15 +167,15 @@ public class Sample_MainMenu : MonoBehaviour
 	
 	public virtual void DisplayMasterServerFailed ()
 	{
-		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, ((GUIStyle)("Box")));
-		GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, "Box");
+		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		GUILayout.BeginVertical(new GUILayoutOption[]{});
+		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
-		GUILayout.Label(RuntimeServices.op_Addition("Error with masterserver: ", masterserverError), new GUILayoutOption[]{});
+		GUILayout.Label("Error with masterserver: " + masterserverError);
 		GUILayout.Space(10);
 
-		if (GUILayout.Button("Okay", new GUILayoutOption[]{}))
+		if (GUILayout.Button("Okay"))
 		{
 			showMenu = 0;
 		}
@@ -191,15 +189,15 @@ public class Sample_MainMenu : MonoBehaviour
 
 	public virtual void DisplayCrazyErrorState ()
 	{
-		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, ((GUIStyle)("Box")));
-		GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, "Box");
+		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		GUILayout.BeginVertical(new GUILayoutOption[]{});
+		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
-		GUILayout.Label("Mysterious Network Error...", new GUILayoutOption[]{});
+		GUILayout.Label("Mysterious Network Error...");
 		GUILayout.Space(10);
 
-		if (GUILayout.Button("Cancel", new GUILayoutOption[]{}))
+		if (GUILayout.Button("Cancel"))
 		{
 			Network.Disconnect();
 			showMenu = 0;
@@ -214,15 +212,15 @@ public class Sample_MainMenu : MonoBehaviour
 	
 	public virtual void DisplayConnectionFailed ()
 	{
-		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, ((GUIStyle)("Box")));
-		GUILayout.BeginHorizontal(new GUILayoutOption[]{});
+		GUILayout.BeginArea(new Rect(100, 100, 600, 400), string.Empty, "Box");
+		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		GUILayout.BeginVertical(new GUILayoutOption[]{});
+		GUILayout.BeginVertical();
 		GUILayout.FlexibleSpace();
-		GUILayout.Label(RuntimeServices.op_Addition("Error connecting: ", ((object)(connectionError))), new GUILayoutOption[]{});
+		GUILayout.Label("Error connecting: " + connectionError);
 		GUILayout.Space(10);
 
-		if (GUILayout.Button("Okay", new GUILayoutOption[]{}))
+		if (GUILayout.Button("Okay"))
 		{
 			showMenu = 0;
 		}
@@ -239,30 +237,30 @@ public class Sample_MainMenu : MonoBehaviour
 	{
 		Debug.Log("LOADLEVEL");
 		DisableMenu();
-		lastLevelPrefix = ((int)(levelPrefix));
+		lastLevelPrefix = levelPrefix;
 
-		if (UnityEngine.Network.isClient)
+		if (Network.isClient)
 		{
 			Network.SetSendingEnabled(0, false);
-			UnityEngine.Network.isMessageQueueRunning = false;
+			Network.isMessageQueueRunning = false;
 		}
 
-		Network.SetLevelPrefix(((int)(levelPrefix)));
+		Network.SetLevelPrefix(levelPrefix);
 		Application.LoadLevel("Multi");
 		yield return null;
 		yield return null;
 
-		if (UnityEngine.Network.isClient)
+		if (Network.isClient)
 		{
-			UnityEngine.Network.isMessageQueueRunning = true;
+			Network.isMessageQueueRunning = true;
 			Network.SetSendingEnabled(0, true);
 		}
 
 		Debug.Log("load level network message sending");
 
-		foreach (GameObject _g_ in ((GameObject[])(UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.GameObject)))))
+		foreach (GameObject go in (GameObject[])FindObjectsOfType(typeof(GameObject)))
 		{
-			((UnityEngine.GameObject)(_g_)).SendMessage("OnNetworkLevelLoaded", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnNetworkLevelLoaded", SendMessageOptions.DontRequireReceiver);
 		}
 
 		Debug.Log("done sending");
@@ -270,53 +268,53 @@ public class Sample_MainMenu : MonoBehaviour
 
 	public virtual void OnConnectedToServer ()
 	{
-		((MenuGame)(((Component)(this)).GetComponent(typeof(MenuGame)))).showM = 1;
-		((Behaviour)(this)).enabled = false;
+		((MenuGame)GetComponent(typeof(MenuGame))).showM = 1;
+		enabled = false;
 	}
 
 	public virtual void JoinableGames (int id)
 	{
-		var _master_ = ((PHPMasterServerConnect)(((Component)(this)).GetComponent(typeof(PHPMasterServerConnect))));
+		PHPMasterServerConnect master = (PHPMasterServerConnect)GetComponent(typeof(PHPMasterServerConnect));
 
 		if (Time.realtimeSinceStartup > lastRequested + pollingTime)
 		{
-			_master_.StartCoroutine_Auto(_master_.QueryPHPMasterServer(_master_.gameType));
+			master.StartCoroutine_Auto(master.QueryPHPMasterServer(master.gameType));
 			lastRequested = Time.realtimeSinceStartup;
 		}
 
-		var _hostData_ = ((HostData[])(_master_.PollHostList()));
-		scrollPosition = GUILayout.BeginScrollView(scrollPosition, new GUILayoutOption[]{});
+		HostData[] hosts = master.PollHostList();
+		scrollPosition = GUILayout.BeginScrollView(scrollPosition);
 
-		if (RuntimeServices.EqualityOperator(_hostData_, null) || ((int)(Extensions.get_length(((System.Array)(_hostData_))))) <= 0)
+		if (hosts == null || hosts.Length <= 0)
 		{
-			GUILayout.Label("No games currently available", new GUILayoutOption[]{});
+			GUILayout.Label("No games currently available");
 		}
 
 		else
 		{
-			foreach (HostData _hd_ in _hostData_)
+			foreach (HostData host in hosts)
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[]{});
-				string _pass_ = null;
+				GUILayout.BeginHorizontal();
+				string pass = null;
 				
-				if (RuntimeServices.EqualityOperator(_hd_.passwordProtected, 1))
+				if (host.passwordProtected)
 				{
-					_pass_ = " - pass - ";
+					pass = " - pass - ";
 				}
 
 				else
 				{
-					_pass_ = " - no pass - ";
+					pass = " - no pass - ";
 				}
 
-				Ping _ping_ = new Ping(_hd_.ip[0]);
-				GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(_hd_.gameName, _pass_), ((object)(_hd_.connectedPlayers))), "/"), ((object)(_hd_.playerLimit))), " ping: "), _ping_.time.ToString()), new GUILayoutOption[]{GUILayout.Width(500)});
+				Ping ping = new Ping(host.ip[0]);
+				GUILayout.Label(host.gameName + pass + host.connectedPlayers + "/" + host.playerLimit + " ping: " + ping.time.ToString(), GUILayout.Width(500));
 
-				if (GUILayout.Button("Join", new GUILayoutOption[]{}))
+				if (GUILayout.Button("Join"))
 				{
-					Debug.Log(RuntimeServices.op_Addition("Trying to connect to ", _hd_.gameName));
-					Network.Connect(_hd_);
-					((Behaviour)(this)).enabled = false;
+					Debug.Log("Trying to connect to " + host.gameName);
+					Network.Connect(host);
+					enabled = false;
 				}
 
 				GUILayout.EndHorizontal();
@@ -328,9 +326,9 @@ public class Sample_MainMenu : MonoBehaviour
 
 	public virtual void OnFailedToConnect (NetworkConnectionError error)
 	{
-		connectionError = ((NetworkConnectionError)(error));
+		connectionError = error;
 		showMenu = 4;
-		((Behaviour)(this)).enabled = true;
+		enabled = true;
 	}
 	public virtual void OnFailedToConnectToMasterServer ()
 	{
@@ -364,11 +362,7 @@ public class Sample_MainMenu : MonoBehaviour
 
 	public virtual void OnServerInitialized ()
 	{
-		((MenuGame)(((Component)(this)).GetComponent(typeof(MenuGame)))).showM = 1;
-		((Behaviour)(this)).enabled = false;
-	}
-	
-	public virtual void Main ()
-	{
+		((MenuGame)GetComponent(typeof(MenuGame))).showM = 1;
+		enabled = false;
 	}
 }
