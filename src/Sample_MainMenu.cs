@@ -43,7 +43,7 @@ public class Sample_MainMenu : MonoBehaviour
 	
 	public virtual void OnGUI ()
 	{
-		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / 1024.0f, Screen.height / 768.0f, 1));
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3((Screen.width / 1024.0f), (Screen.height / 768.0f), 1));
 
 		if (showMenu == 0)
 		{
